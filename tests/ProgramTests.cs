@@ -11,12 +11,12 @@ namespace QQTabletInstall.Tests
         const string strStore = "iexplore.exe ms-windows-store:PDP?PFN=f14c496c-0a59-4193-91ec-66f4c4cc0368\n";
 
         // Runs the built program with a fresh profile and only the named stand-ins on PATH.
-        static Tuple<int, string> Run(bool bAppData, bool bPackage, params string[] stubs)
+        static Tuple<int, string> Run(bool bAppData, bool bPackage, params string[] strStubs)
         {
             string strProfile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string strBin = Path.Combine(strProfile, "bin");
             Directory.CreateDirectory(strBin);
-            foreach (string strStub in stubs)
+            foreach (string strStub in strStubs)
             {
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs", strStub), Path.Combine(strBin, strStub));
             }
