@@ -8,18 +8,18 @@ namespace QQTabletInstall
     {
         static void Main(string[] args)
         {
-            string strInetRoot = System.Environment.GetEnvironmentVariable("APPDATA");
+            string strAppDataRoot = System.Environment.GetEnvironmentVariable("APPDATA");
             
-            if (!String.IsNullOrEmpty(strInetRoot))
+            if (!String.IsNullOrEmpty(strAppDataRoot))
             {
                 // Derives the per-user Local folder from Roaming by text replace; "Roaming"
                 // anywhere else in the path is replaced too.
-                strInetRoot = strInetRoot.Replace("Roaming", "Local");
+                strAppDataRoot = strAppDataRoot.Replace("Roaming", "Local");
             }
 
             // If APPDATA is unset, this becomes a relative path, which usually won't exist, so the
             // Store page opens.
-            string strQQTabletRoot = strInetRoot + @"\Packages\903DB504.QQ_a99ra4d2cbcxa\";
+            string strQQTabletRoot = strAppDataRoot + @"\Packages\903DB504.QQ_a99ra4d2cbcxa\";
 
             bool bStarted = false;
 
