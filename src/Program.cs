@@ -8,7 +8,7 @@ namespace QQTabletInstall
     {
         static void Main(string[] args)
         {
-            string strAppDataRoot = System.Environment.GetEnvironmentVariable("APPDATA");
+            string strAppDataRoot = Environment.GetEnvironmentVariable("APPDATA");
             
             if (!String.IsNullOrEmpty(strAppDataRoot))
             {
@@ -23,7 +23,7 @@ namespace QQTabletInstall
 
             bool bStarted = false;
 
-            if (System.IO.Directory.Exists(strQQTabletRoot))
+            if (Directory.Exists(strQQTabletRoot))
             {
                 try
                 {
